@@ -86,8 +86,11 @@ public class game : MonoBehaviour {
 	/// </summary>
 	void onInit(){
 		level = 1;
+		badPercent = 0;
 		boulet.rigidbody.drag =2;
+		boulet1.rigidbody.drag = 2;
 		badBoulet.rigidbody.drag = 2;
+		monster.loose = false;
 		monster.mark = 0;
 		score = 0;
 		oldSocre = 0;
@@ -117,8 +120,7 @@ public class game : MonoBehaviour {
 		boulet1.rigidbody.drag = 1;
 		badBoulet.rigidbody.drag = 1;
 		etat = "game";
-		// Cleared here because onInit never resets it; without this a bad candy caught earlier
-		// would end level 2 at once.
+		// Cleared here too, so that retrying level 2 after a bad candy does not lose it at once.
 		monster.loose = false;
 
 	}
@@ -201,9 +203,10 @@ public class game : MonoBehaviour {
 				etat = "init";//restart
 			}
 		}
-		// Retrying level 2 goes through onNext, which keeps the carried level 1 score.
+		// onNext carries score, so retrying level 2 puts the level 1 score back in it first.
 		if (level == 2){
 			if (GUI.Button (new Rect (Screen.width / 3, Screen.height / 7 * 4, Screen.width / 3, Screen.height / 10), boutonR)) {
+				score = oldSocre;
 				etat = "next";
 			}
 		}

@@ -29,8 +29,7 @@ public class GameTests {
 	[Fact]
 	public void StartShowsLevelOne () {
 		Assert.Contains ("[boutonP]\n SCORE:0\n Time remaining: 29 s\n You need to eat: 5 candy\n", Play ("click boutonS"));
-		Assert.Equal (2, scene.boulet.rigidbody.drag);
-		Assert.Equal (2, scene.badBoulet.rigidbody.drag);
+		Drags (2);
 	}
 
 	[Fact]
@@ -80,14 +79,56 @@ public class GameTests {
 		Assert.Contains ("picture menuL", Play ("wait 1.5"));
 	}
 
-	[Fact]
-	public void TimeOutWithFiveEatenIsWon () {
-		Play ("click boutonS");
+	// Six candies dropped on the creature, then the time-out.
+	string Win () {
 		for (int eaten = 0; eaten < 6; eaten++) {
 			Drop (scene.boulet, 0);
 			Play ("wait 1.5");
 		}
 		Assert.Contains (" You need to eat: 0 candy", Play (""));
-		Assert.Contains ("picture menuW\n[boutonR]\n[boutonN]\n[boutonQ]\n", Play ("wait 22"));
+		return Play ("wait 22");
+	}
+
+	void Drags (float drag) {
+		foreach (GameObject prefab in new[] { scene.boulet, scene.boulet1, scene.badBoulet })
+			Assert.Equal (drag, prefab.rigidbody.drag);
+	}
+
+	[Fact]
+	public void TimeOutWithFiveEatenIsWon () {
+		Play ("click boutonS");
+		Assert.Contains ("picture menuW\n[boutonR]\n[boutonN]\n[boutonQ]\n", Win ());
+	}
+
+	[Fact]
+	public void NextPlaysLevelTwoWithBadCandyAndRestartAfterItPlaysLevelOneAfresh () {
+		Play ("click boutonS");
+		Win ();
+		Assert.Contains (" SCORE:0\n", Play ("click boutonN"));
+		Assert.Equal (6, scene.oldSocre);
+		Drags (1);
+		string falling = "";
+		for (int second = 0; second < 8; second++)
+			falling += Play ("wait 1");
+		Assert.Contains ("badBoulet(Clone)", falling);
+		Assert.Contains ("picture menuW\n[boutonR]\n[boutonQ]\n", Win ());
+		Drop (scene.badBoulet, 0);
+		Assert.Contains (" Time remaining: 28 s", Play ("wait 1.5", "click boutonR", "wait 1"));
+		Drags (2);
+		for (int second = 0; second < 30; second++)
+			Assert.DoesNotContain ("badBoulet", Play ("wait 1"));
+	}
+
+	[Fact]
+	public void BadCandyLosesLevelTwoWhoseRestartKeepsTheCarriedScoreForTheTotal () {
+		Play ("click boutonS");
+		Win ();
+		Drop (scene.boulet, 0);
+		Play ("click boutonN", "wait 1");
+		Drop (scene.badBoulet, 0);
+		Assert.Contains ("picture menuL\n[boutonR]\n[boutonQ]\n", Play ("wait 1"));
+		Assert.Contains (" SCORE:0\n", Play ("click boutonR"));
+		Drop (scene.boulet, 0);
+		Assert.Contains ("YOUR TOTAL SCORE IS: 7", Play ("wait 1", "click boutonP", "click boutonQ"));
 	}
 }
