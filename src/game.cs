@@ -108,12 +108,13 @@ public class game : MonoBehaviour {
 	/// drag.
 	/// </summary>
 	void onNext(){
+		if (level == 1)
+			oldSocre = score;
 		level = 2;
 		requiredMark = 5;
 		timer = Time.time;
 		timeLimit = 30;
 		monster.mark = 0;
-		oldSocre = score;
 		score = 0;
 		badPercent = 0.2f;
 		boulet.rigidbody.drag =1;
@@ -203,10 +204,9 @@ public class game : MonoBehaviour {
 				etat = "init";//restart
 			}
 		}
-		// onNext carries score, so retrying level 2 puts the level 1 score back in it first.
+		// Retrying level 2 goes through onNext, which keeps the carried level 1 score.
 		if (level == 2){
 			if (GUI.Button (new Rect (Screen.width / 3, Screen.height / 7 * 4, Screen.width / 3, Screen.height / 10), boutonR)) {
-				score = oldSocre;
 				etat = "next";
 			}
 		}
