@@ -45,8 +45,8 @@ public class game : MonoBehaviour {
 
 	}
 	/// <summary>
-	/// OnGUI can run several times per frame, so movement and spawning in onGame run once per GUI
-	/// event, not once per frame.
+	/// OnGUI can run several times per frame, so onGame moves and spawns only at the frame's Repaint
+	/// event.
 	/// </summary>
 	void OnGUI(){
 		GUI.skin = gameSkin;
@@ -135,11 +135,12 @@ public class game : MonoBehaviour {
 	}
 
 	void onGame() {
-		onKey ();
-		// Spawns roughly once a second, when the fractional part of the time exceeds 0.99; since
-		// this runs per GUI event, several spawns may occur in that window.
-		if (Time.time % 1 >0.99)
-			onBonus ();
+		if (Event.current.type == EventType.Repaint) {
+			onKey ();
+			// Spawns once a second, in the first frame after each whole second.
+			if (Time.time % 1 < Time.deltaTime)
+				onBonus ();
+		}
 		// Pausing stores only the remaining time in timeLimit; onPause then restarts timer, so
 		// paused time does not count. Example: limit 30, paused after 12 s leaves 18.
 		if (GUI.Button (new Rect (50, 100, 200, 100), boutonP)){

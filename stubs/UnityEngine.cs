@@ -155,6 +155,14 @@ namespace UnityEngine {
 		}
 	}
 
+	// The one GUI event of a frame here: it repaints, and its buttons take the frame's click.
+	public class Event {
+		public static Event current = new Event ();
+		public EventType type = EventType.Repaint;
+	}
+
+	public enum EventType { Repaint }
+
 	public static class Screen {
 		public static int width = 800, height = 600;
 	}
